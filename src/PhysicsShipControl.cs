@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PhysicsShipControl : MonoBehaviour {
+public class PhysicsShipControl : ShipControl {
 	private Rigidbody rigidBody;
 
 	public float forceMagnitude = 1;

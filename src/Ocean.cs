@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// The sea's surface: the object's height plus two sine waves running along x and z.
+/// </summary>
+public class Ocean : MonoBehaviour {
+    public float amplitude = 0.5f;
+    public float length = 20f;
+    public float speed = 2f;
+
+    float Phase(float coordinate) {
+        return 2 * Mathf.PI / length * (coordinate + speed * Time.time);
+    }
+
+    public float GetHeightAtLocation(float x, float z) {
+        return transform.position.y + amplitude * (Mathf.Sin(Phase(x)) + Mathf.Sin(Phase(z)));
+    }
+
+    public Vector3 GetNormalAtLocation(float x, float z) {
+        // The slope of each wave is its derivative along its own axis.
+        float k = 2 * Mathf.PI / length;
+        return new Vector3(-amplitude * k * Mathf.Cos(Phase(x)), 1, -amplitude * k * Mathf.Cos(Phase(z))).normalized;
+    }
+}

@@ -100,16 +100,16 @@ public class BoatAIScript : MonoBehaviour {
     }
 
     Vector3 GetNewWavePoint() {
-        // Example: pivot x 100, width 200 gives 50 ± 100..200, so x is -150..-50 or 150..250.
-        float xPoint = pivot.position.x / 2.0f + Random.Range(width / 2.0f, width) * Mathf.Sign(Random.Range(-1f, 1f));
+        // Example: pivot x 100, width 200 gives 100 ± 100..200, so x is -100..0 or 200..300.
+        float xPoint = pivot.position.x + Random.Range(width / 2.0f, width) * Mathf.Sign(Random.Range(-1f, 1f));
         float yPoint = -2f;
 
-        if (gameManger.name.Contains("AI Cruise Ship")) {
+        if (gameObject.name.Contains("AI Cruise Ship")) {
             yPoint = -7f;
         } else {
             yPoint = -2f;            
         }
-        float zPoint = pivot.position.z / 2.0f + Random.Range(height / 2.0f, height) * Mathf.Sign(Random.Range(-1f, 1f));
+        float zPoint = pivot.position.z + Random.Range(height / 2.0f, height) * Mathf.Sign(Random.Range(-1f, 1f));
 
         return new Vector3(xPoint, yPoint, zPoint);
     }

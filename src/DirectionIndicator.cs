@@ -19,6 +19,7 @@ public class DirectionIndicator : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		PlaceIndicatorNorm ();
 	}
 
 	void PlaceIndicatorNorm() {

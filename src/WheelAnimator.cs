@@ -53,10 +53,10 @@ public class WheelAnimator : MonoBehaviour
         foreach (var item in Input.touches)
         {
             // Only touches in the lower-left part of the screen are considered: x below 45% of the
-            // width and also below 38% of the height.
+            // width and y below 38% of the height.
             if (item.position.x < (Screen.width * 0.45f))
             {
-                if (item.position.x < (Screen.height * 0.38f))
+                if (item.position.y < (Screen.height * 0.38f))
                 {
                     if (item.phase == TouchPhase.Began)
                     {

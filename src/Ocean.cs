@@ -4,8 +4,8 @@ using UnityEngine;
 /// The sea's surface: the object's height plus two sine waves running along x and z.
 /// </summary>
 public class Ocean : MonoBehaviour {
-    public float amplitude = 0.5f;
-    public float length = 20f;
+    public float amplitude = 0.3f;
+    public float length = 40f;
     public float speed = 2f;
 
     float Phase(float coordinate) {

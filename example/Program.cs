@@ -7,81 +7,80 @@ using UnityEngine.AI;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-T Add<T>(string name, Vector3 position, Transform parent = null) where T : Component, new() {
+T Add<T>(string name, Vector3 position = default, Transform parent = null) where T : Component, new() {
     var go = new GameObject(name);
     go.transform.SetParent(parent);
     go.transform.localPosition = position;
-    return go.AddComponent<T>();
+    return go.GetComponent<T>() ?? go.AddComponent<T>();
 }
 
 Random.InitState(7);
 var last = UtilitiesNConverters.rGetDateTimeForKey("LastSession");
 Debug.Log("Last session: " + last + ", over a minute ago: " + UtilitiesNConverters.rHasTimeLapsed(last, System.TimeSpan.FromMinutes(1)));
 
-var camera = Add<Camera>("Main Camera", new Vector3(0, 20, -20));
+var camera = Add<Camera>("Main Camera");
 camera.gameObject.tag = "MainCamera";
 var sound = Add<AudioSource>("Crash Sound", default, camera.transform);
 
-var body = Add<Rigidbody>("Ship", default);
+var body = Add<Rigidbody>("Ship");
 var ship = body.gameObject;
 ship.tag = "Player";
 var control = ship.AddComponent<PhysicsShipControl>();
 control.forceMagnitude = 10;
 control.dragMultiplierLinear = 0.01f;
-Add<MeshRenderer>("Hull", default, ship.transform).gameObject.AddComponent<MeshCollider>().transform.localScale = new Vector3(4, 2, 10);
+Add<MeshRenderer>("Hull", default, ship.transform).gameObject.AddComponent<MeshCollider>().transform.localScale = new(4, 2, 10);
 foreach (var (x, z) in new[] { (-1.5f, -4f), (1.5f, -4f), (-1.5f, 4f), (1.5f, 4f) }) {
-    var floater = Add<Floater>("Floater", new Vector3(x, -0.5f, z), ship.transform);
+    var floater = Add<Floater>("Floater", new(x, -0.5f, z), ship.transform);
     floater.Body = body;
     floater.LiftAcceleration = 5;
 }
-var landPositions = new[] { Add<Transform>("Land 0", new Vector3(0, 1, -2), ship.transform).gameObject, Add<Transform>("Land 1", new Vector3(0, 1, 2), ship.transform).gameObject };
 
-var manager = Add<InGameManager>("Manager", default);
+var manager = Add<InGameManager>("Manager");
 manager.player = ship;
 manager.gameOverScreen = new GameObject("Game Over Screen");
 manager.gameOverScreen.SetActive(false);
 manager.gameObject.AddComponent<FreeRunManager>();
-Add<FacebookManager>("Facebook", default);
-var secondFacebook = Add<FacebookManager>("Facebook (copy)", default);
-Add<Ocean>("Ocean", default);
-Add<SignalStateHandler>("Alert", default);
+Add<FacebookManager>("Facebook");
+var secondFacebook = Add<FacebookManager>("Facebook (copy)");
+Add<Ocean>("Ocean");
+Add<SignalStateHandler>("Alert");
 
-var indicator = Add<DirectionIndicator>("Indicator", new Vector3(0, 3, 0), ship.transform);
+var indicator = Add<DirectionIndicator>("Indicator", new(0, 3, 0), ship.transform);
 indicator.indicatorNorm = indicator.transform;
 
 WayPointTargetScript Waypoint(string name, Vector3 position, GameObject next) {
     var waypoint = Add<BoxCollider>(name, position).gameObject.AddComponent<WayPointTargetScript>();
-    waypoint.transform.localScale = new Vector3(10, 10, 10);
+    waypoint.transform.localScale = new(10, 10, 10);
     waypoint.GetComponent<BoxCollider>().isTrigger = true;
     waypoint.nextWayPoint = next;
     waypoint.indicatorScript = indicator;
     waypoint.unityEvents = new UnityEvent();
     return waypoint;
 }
-var final = Waypoint("Final Waypoint", new Vector3(0, 0, 60), null);
+var final = Waypoint("Final Waypoint", new(0, 0, 60), null);
 typeof(WayPointTargetScript).GetField("isFinalORHasAnimation", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(final, true);
-final.cargo = new[] { Add<CargoAnimator>("Cargo 0", new Vector3(-8, 2, 58)).gameObject, Add<CargoAnimator>("Cargo 1", new Vector3(-8, 2, 62)).gameObject };
-final.cargoLandPositions = landPositions;
+final.cargo = new[] { Add<CargoAnimator>("Cargo 0", new(-8, 2, 58)).gameObject, Add<CargoAnimator>("Cargo 1", new(-8, 2, 62)).gameObject };
+final.cargoLandPositions = new[] { Add<Transform>("Land 0", new(0, 1, -2), ship.transform).gameObject, Add<Transform>("Land 1", new(0, 1, 2), ship.transform).gameObject };
 final.unityEvents.AddListener(final.finalEnableAllAnimation);
 final.gameObject.SetActive(false);
-var first = Waypoint("Waypoint", new Vector3(5, 0, 30), final.gameObject).gameObject;
+var first = Waypoint("Waypoint", new(5, 0, 30), final.gameObject).gameObject;
 indicator.target = first.transform;
 
-var boat = Add<BoatAIScript>("AI Boat", new Vector3(0, -2, 180));
-boat.pivot = Add<Transform>("AI Boat Pivot", new Vector3(0, 0, 100));
+var boat = Add<BoatAIScript>("AI Boat", new(0, -2, 180));
+boat.pivot = Add<Transform>("AI Boat Pivot", new(0, 0, 100));
 boat.width = boat.height = 10;
 boat.gameObject.AddComponent<NavMeshAgent>();
 boat.gameObject.AddComponent<MeshRenderer>();
 boat.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-boat.transform.localScale = new Vector3(20, 10, 20);
+boat.transform.localScale = new(20, 10, 20);
 boat.explosionEffect = new GameObject("Explosion").transform;
 
-var tutorial = Add<TutorialManager>("Tutorial", default);
+var tutorial = Add<TutorialManager>("Tutorial");
 tutorial.animatorss = Enumerable.Range(1, 3).Select(i => new GameObject("Tutorial Screen " + i)).ToArray();
 var wheel = new GameObject("Wheel", typeof(RectTransform)).AddComponent<WheelAnimator>();
-((RectTransform)wheel.transform).sizeDelta = new Vector2(200, 200);
-wheel.transform.position = new Vector3(150, 150, 0);
-wheel.text = Add<Text>("Touch Count", default);
+((RectTransform)wheel.transform).sizeDelta = new(200, 200);
+wheel.transform.position = new(150, 150, 0);
+wheel.text = Add<Text>("Touch Count");
 
 void Report(string what) {
     Debug.Log($"{Time.time:F1}s {what}: ship {ship.transform.position}, AI boat {boat.transform.position}, indicator yaw {indicator.transform.eulerAngles.y:F0}, " +

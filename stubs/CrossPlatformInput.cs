@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityStandardAssets.CrossPlatformInput {
     public static class CrossPlatformInputManager {
-        static readonly Dictionary<string, bool> buttons = new Dictionary<string, bool>();
+        static readonly Dictionary<string, bool> buttons = new();
 
         public static bool ButtonExists(string name) => buttons.ContainsKey(name);
 

@@ -19,13 +19,13 @@ public class Object {
     public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || !Live(a) && !Live(b);
     public static bool operator !=(Object a, Object b) => !(a == b);
 
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-        var source = original as GameObject ?? ((Component)(Object)original).gameObject;
-        var clone = new GameObject(source.name + "(Clone)");
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Component {
+        var source = original.gameObject.components;
+        var clone = new GameObject(original.name + "(Clone)");
         clone.transform.position = position;
         clone.transform.rotation = rotation;
-        foreach (var c in source.components.Skip(1)) clone.Add((Component)c.MemberwiseClone());
-        return original is Component k ? (T)(Object)clone.components[source.components.IndexOf(k)] : (T)(Object)clone;
+        foreach (var c in source.Skip(1)) clone.Add((Component)c.MemberwiseClone());
+        return (T)clone.components[source.IndexOf(original)];
     }
 
     public static void Destroy(Object o) {
@@ -44,7 +44,7 @@ public class Object {
 public class GameObject : Object {
     public string tag = "Untagged";
     public Transform transform;
-    internal List<Component> components = new List<Component>();
+    internal List<Component> components = new();
     public bool activeSelf { get; private set; } = true;
     public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -92,7 +92,6 @@ public class Component : Object {
     internal override bool Gone => gameObject.gone;
     public override string name { get => gameObject.name; set => gameObject.name = value; }
     public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-    public T GetComponentInChildren<T>() where T : class => gameObject.GetComponentInChildren<T>();
 
     internal void Wake() {
         if (!awake) { awake = true; Send("Awake"); }
@@ -105,8 +104,8 @@ public class Component : Object {
 }
 
 public class MonoBehaviour : Component {
-    List<(string method, float at, float rate)> invokes = new List<(string, float, float)>();
-    List<(IEnumerator routine, int frame, float at)> routines = new List<(IEnumerator, int, float)>();
+    List<(string method, float at, float rate)> invokes = new();
+    List<(IEnumerator routine, int frame, float at)> routines = new();
 
     public static void print(object message) => Debug.Log(message);
     public void Invoke(string method, float delay) => InvokeRepeating(method, delay, -1);
@@ -131,14 +130,13 @@ public class MonoBehaviour : Component {
 }
 
 public class Transform : Component {
-    Transform parentTransform;
-    internal List<Transform> children = new List<Transform>();
+    internal List<Transform> children = new();
     public Vector3 localPosition;
     public Vector3 localScale = new Vector3(1, 1, 1);
     public Quaternion localRotation = Quaternion.identity;
 
-    public Transform parent => parentTransform;
-    public Transform root => parentTransform ? parentTransform.root : this;
+    public Transform parent { get; private set; }
+    public Transform root => parent ? parent.root : this;
     public Transform GetChild(int index) => children[index];
 
     public Vector3 position {
@@ -161,8 +159,8 @@ public class Transform : Component {
 
     public void SetParent(Transform newParent, bool worldPositionStays = true) {
         var (p, r) = (position, rotation);
-        parentTransform?.children.Remove(this);
-        parentTransform = newParent;
+        parent?.children.Remove(this);
+        parent = newParent;
         newParent?.children.Add(this);
         if (worldPositionStays) (position, rotation) = (p, r);
     }
@@ -182,9 +180,9 @@ public class WaitForSeconds {
 public struct Vector3 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public static implicit operator N.Vector3(Vector3 v) => new N.Vector3(v.x, v.y, v.z);
-    public static implicit operator Vector3(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
-    public static Vector3 up => new Vector3(0, 1, 0);
+    public static implicit operator N.Vector3(Vector3 v) => new(v.x, v.y, v.z);
+    public static implicit operator Vector3(N.Vector3 v) => new(v.X, v.Y, v.Z);
+    public static Vector3 up => new(0, 1, 0);
     public float sqrMagnitude => ((N.Vector3)this).LengthSquared();
     public float magnitude => ((N.Vector3)this).Length();
     public Vector3 normalized => N.Vector3.Normalize(this);
@@ -207,10 +205,10 @@ public struct Vector3 {
 public struct Vector2 {
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
-    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+    public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
+    public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
     public float sqrMagnitude => x * x + y * y;
-    public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+    public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
     public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public override string ToString() => $"({x:F2}, {y:F2})";
@@ -219,7 +217,7 @@ public struct Vector2 {
 public struct Quaternion {
     internal N.Quaternion q;
     internal Quaternion(N.Quaternion q) => this.q = q;
-    public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
+    public static Quaternion identity => new(N.Quaternion.Identity);
 
     // Turns about z, then x, then y.
     public static Quaternion Euler(Vector3 e) =>
@@ -237,9 +235,9 @@ public struct Quaternion {
     public static Quaternion LookRotation(Vector3 forward) =>
         Euler(new Vector3(-MathF.Asin(forward.normalized.y) * Mathf.Rad2Deg, MathF.Atan2(forward.x, forward.z) * Mathf.Rad2Deg, 0));
 
-    public static Quaternion Inverse(Quaternion a) => new Quaternion(N.Quaternion.Inverse(a.q));
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new Quaternion(N.Quaternion.Slerp(a.q, b.q, Mathf.Clamp01(t)));
-    public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.q * b.q);
+    public static Quaternion Inverse(Quaternion a) => new(N.Quaternion.Inverse(a.q));
+    public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new(N.Quaternion.Slerp(a.q, b.q, Mathf.Clamp01(t)));
+    public static Quaternion operator *(Quaternion a, Quaternion b) => new(a.q * b.q);
     public static Vector3 operator *(Quaternion a, Vector3 v) => N.Vector3.Transform(v, a.q);
 }
 
@@ -285,7 +283,6 @@ public static class Time {
     internal static double now;
     public static float time => (float)now;
     public static float deltaTime { get; internal set; }
-    public static float fixedDeltaTime { get; internal set; }
     public static int frameCount { get; internal set; }
 }
 
@@ -300,7 +297,7 @@ public static class PlayerPrefs {
     const string FileName = "playerprefs.txt";
     static Dictionary<string, string> prefs = System.IO.File.Exists(FileName)
         ? System.IO.File.ReadAllLines(FileName).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1])
-        : new Dictionary<string, string>();
+        : new();
 
     public static string GetString(string key) => prefs.GetValueOrDefault(key, "");
     public static void SetString(string key, string value) => prefs[key] = value;
@@ -311,7 +308,7 @@ public static class PlayerPrefs {
 }
 
 public static class Input {
-    internal static Dictionary<string, float> axes = new Dictionary<string, float>();
+    internal static Dictionary<string, float> axes = new();
     public static float GetAxis(string name) => axes.GetValueOrDefault(name);
     // Stand-in only: the host sets what the player does.
     public static void SetAxis(string name, float value) => axes[name] = value;
@@ -367,14 +364,14 @@ public class Rigidbody : Component {
 // A collider's and a renderer's bounds: a box at the position, the size of the local scale.
 public class Collider : Component {
     public bool isTrigger;
-    public Bounds bounds => new Bounds(transform.position, transform.localScale);
+    public Bounds bounds => new(transform.position, transform.localScale);
 }
 
 public class MeshCollider : Collider { }
 public class BoxCollider : Collider { }
 
 public class MeshRenderer : Component {
-    public Bounds bounds => new Bounds(transform.position, transform.localScale);
+    public Bounds bounds => new(transform.position, transform.localScale);
     public bool isVisible => gameObject.activeInHierarchy;
 }
 
@@ -390,13 +387,13 @@ public class AudioSource : Component {
 
 // Stand-in only: the frame loop that runs the one scene.
 public static class Host {
-    public static readonly List<GameObject> objects = new List<GameObject>();
-    static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+    public static readonly List<GameObject> objects = new();
+    static HashSet<(Collider, Collider)> touching = new();
 
     public static void Frame(float dt) {
         Time.frameCount++;
         Time.now += dt;
-        Time.deltaTime = Time.fixedDeltaTime = dt;
+        Time.deltaTime = dt;
         Each(c => { if (!c.started) { c.started = true; c.Send("Start"); } });
         Each(c => c.Send("FixedUpdate"));
         Each(c => (c as Rigidbody)?.Step(dt));

@@ -49,7 +49,7 @@ public class GameTests {
         Add<SignalStateHandler>("Alert");
         Add<Camera>("Camera").gameObject.tag = "MainCamera";
         var sound = Add<AudioSource>("Sound", default, Camera.main.transform);
-        var boat = Add<BoatAIScript>(name);
+        var boat = Add<BoatAIScript>(name, new(0, 0, 5.5f));
         boat.pivot = Add<Transform>("Pivot", new(1000, 0, 1000));
         var agent = boat.gameObject.AddComponent<NavMeshAgent>();
         boat.gameObject.AddComponent<MeshRenderer>();
@@ -149,6 +149,8 @@ public class GameTests {
         Assert.Equal(new[] { 10.0, 90, 20 }, new[] { angles.x, angles.y, angles.z }.Select(a => Math.Round(a, 3)));
 
         var objects = new[] { new GameObject("A"), new GameObject("B"), new GameObject("C") };
+        DirectionIndicator.ActiveWithIndex(objects, 1);
+        Assert.Equal(new[] { false, true, false }, objects.Select(o => o.activeSelf));
         DirectionIndicator.ActiveWithIndex(objects, 1, false);
         Assert.Equal(new[] { true, false, true }, objects.Select(o => o.activeSelf));
     }
@@ -179,6 +181,7 @@ public class GameTests {
         Host.Run(10);
         Assert.InRange(ship.transform.position.y, -1, 3);
         Assert.NotEqual(0, Math.Round(ship.transform.eulerAngles.z, 2));
+        Assert.NotEqual(0, Math.Round(ship.transform.position.x, 2));
     }
 
     [Fact]

@@ -8,8 +8,12 @@ public class Ocean : MonoBehaviour {
     public float length = 40f;
     public float speed = 2f;
 
+    float WaveNumber {
+        get { return 2 * Mathf.PI / length; }
+    }
+
     float Phase(float coordinate) {
-        return 2 * Mathf.PI / length * (coordinate + speed * Time.time);
+        return WaveNumber * (coordinate + speed * Time.time);
     }
 
     public float GetHeightAtLocation(float x, float z) {
@@ -18,7 +22,7 @@ public class Ocean : MonoBehaviour {
 
     public Vector3 GetNormalAtLocation(float x, float z) {
         // The slope of each wave is its derivative along its own axis.
-        float k = 2 * Mathf.PI / length;
-        return new Vector3(-amplitude * k * Mathf.Cos(Phase(x)), 1, -amplitude * k * Mathf.Cos(Phase(z))).normalized;
+        float slope = amplitude * WaveNumber;
+        return new Vector3(-slope * Mathf.Cos(Phase(x)), 1, -slope * Mathf.Cos(Phase(z))).normalized;
     }
 }

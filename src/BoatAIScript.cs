@@ -38,9 +38,9 @@ public class BoatAIScript : MonoBehaviour {
     void Start() {
         if (gameManger == null) {
             gameManger = GameObject.Find ("Manager").transform;
-            if (gameManger) {
-                manager = gameManger.GetComponent<InGameManager> ();
-            }
+        }
+        if (gameManger) {
+            manager = gameManger.GetComponent<InGameManager> ();
         }
 
         if(pivot == null) {

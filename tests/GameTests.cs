@@ -38,9 +38,9 @@ public class GameTests {
     }
 
     [Theory]
-    [InlineData("AI Boat", -2, 1)]
-    [InlineData("AI Cruise Ship", -7, 3)]
-    public void EnemyBoatRoamsAroundItsPivotAlertsAndEndsTheRoundOnContact(string name, float depth, int explosions) {
+    [InlineData("AI Boat", -2, 1, false)]
+    [InlineData("AI Cruise Ship", -7, 3, true)]
+    public void EnemyBoatRoamsAroundItsPivotAlertsAndEndsTheRoundOnContact(string name, float depth, int explosions, bool managerAssigned) {
         var ship = Ship(default).transform;
         var manager = Add<InGameManager>("Manager");
         manager.player = ship.gameObject;
@@ -51,6 +51,7 @@ public class GameTests {
         var sound = Add<AudioSource>("Sound", default, Camera.main.transform);
         var boat = Add<BoatAIScript>(name, new(0, 0, 5.5f));
         boat.pivot = Add<Transform>("Pivot", new(1000, 0, 1000));
+        if (managerAssigned) boat.gameManger = manager.transform;
         var agent = boat.gameObject.AddComponent<NavMeshAgent>();
         boat.gameObject.AddComponent<MeshRenderer>();
         boat.gameObject.AddComponent<BoxCollider>().isTrigger = true;

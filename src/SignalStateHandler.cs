@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class SignalStateHandler : MonoBehaviour {
 	public GameObject go;
-	private Transform stateHandler;
+	private Transform stateOwner;
 
 	void Start () {
 		if(!go)
@@ -13,11 +13,11 @@ public class SignalStateHandler : MonoBehaviour {
 
 		// The object hides itself 0.05 seconds after start, so it begins hidden once Start has
 		// run.
-		Invoke("rrrrr",0.05f);
+		Invoke("HideSelf",0.05f);
 
 	}
 
-	private void rrrrr()
+	private void HideSelf()
 	{
 		gameObject.SetActive(false);
 	}
@@ -26,16 +26,16 @@ public class SignalStateHandler : MonoBehaviour {
 	{
 		// The first sender to call takes ownership; after that only that same sender can change
 		// the state again, and doing so releases ownership.
-		if(!stateHandler)
+		if(!stateOwner)
 	{
 		go.SetActive(setTo);
-		stateHandler = sender;
+		stateOwner = sender;
 	}
-	else if(stateHandler && sender == stateHandler)
+	else if(stateOwner && sender == stateOwner)
 	{
 		//reversing all of the posiblity
 		go.SetActive(setTo);
-		stateHandler = null;
+		stateOwner = null;
 	}
 	}
 }

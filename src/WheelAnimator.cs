@@ -22,7 +22,7 @@ public class WheelAnimator : MonoBehaviour
     {
         rotCache = transform.rotation;
         rotationValue = 0f;
-        pivot = RectTransformUtility.WorldToScreenPoint(null, ((RectTransform)transform).position);
+        pivot = RectTransformUtility.WorldToScreenPoint(null, transform.position);
         Debug.Log("Screen Pivot: " + pivot + "/ Screen Coord: " + new Vector2(Screen.width, Screen.height));
     }
 
@@ -137,11 +137,9 @@ public class WheelAnimator : MonoBehaviour
     float AngleBetweenVector2(Vector2 vec1, Vector2 vec2)
     {
         Vector3 vec1Rotated90 = Vector3.Cross(Vector3.up, vec1);
-        Vector3 v2 = vec2;
-        float angle = Vector3.Angle(v2, vec1);
-        float sign = Mathf.Sign(Vector3.Dot(v2, vec1Rotated90));
-        float signed_angle = sign * angle;
-        return signed_angle;
+        float angle = Vector3.Angle(vec2, vec1);
+        float sign = Mathf.Sign(Vector3.Dot(vec2, vec1Rotated90));
+        return sign * angle;
     }
 
     Quaternion GetAngle(int fingerID = -9999)

@@ -50,8 +50,7 @@ public class BoatAIScript : MonoBehaviour {
         agent = GetComponent<UnityEngine.AI.NavMeshAgent> ();
 
         MeshRenderer playerMR = manager.player.GetComponentInChildren<MeshCollider> ().transform.GetComponent<MeshRenderer>();
-        Bounds bounds = new Bounds();
-        bounds = playerMR.bounds;
+        Bounds bounds = playerMR.bounds;
         // Expand adds 1.5 to the total size, so each side grows by 0.75.
         bounds.Expand (1.5f);
 
